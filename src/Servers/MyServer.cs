@@ -12,9 +12,9 @@ namespace RemoteServer.Servers
         /*---------------------------------Private Feild----------------------------------*/
         IOCP_TCP_Server m_iOCP_TCP_Server;
         /*---------------------------------Public Method----------------------------------*/
-        public MyServer(int maxConnecttions, int bufferSize, IPEndPoint iPEndPoint)
+        public MyServer(int maxConnections, int bufferSize, IPEndPoint iPEndPoint)
         {
-            m_iOCP_TCP_Server = new IOCP_TCP_Server(maxConnecttions, bufferSize, iPEndPoint);
+            m_iOCP_TCP_Server = new IOCP_TCP_Server(maxConnections, bufferSize, iPEndPoint);
             //绑定连接与断开方法
             m_iOCP_TCP_Server.onAccept += new IOCP_TCP_Server.args_1((sid) => { Console.WriteLine(sid + "---Enter!"); });
             m_iOCP_TCP_Server.onDisconnect += new IOCP_TCP_Server.args_1((sid) => { Console.WriteLine(sid + "---Out!"); });
