@@ -16,8 +16,8 @@ namespace RemoteServer.Servers
         {
             m_iOCP_TCP_Server = new IOCP_TCP_Server(maxConnections, bufferSize, iPEndPoint);
             //绑定连接与断开方法
-            m_iOCP_TCP_Server.onAccept += new IOCP_TCP_Server.args_1((sid) => { Console.WriteLine(sid + "---Enter!"); });
-            m_iOCP_TCP_Server.onDisconnect += new IOCP_TCP_Server.args_1((sid) => { Console.WriteLine(sid + "---Out!"); });
+            m_iOCP_TCP_Server.onAccept += (sid) => { Console.WriteLine(sid + "---Enter!"); };
+            m_iOCP_TCP_Server.onDisconnect += (sid) => { Console.WriteLine(sid + "---Out!"); };
         }
 
         public void Init()
